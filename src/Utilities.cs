@@ -401,7 +401,11 @@ namespace YADDStats
             foreach(string db in foundDBs)
             {
                 string fileName = Path.GetFileNameWithoutExtension(db);
-                retVal.Add(fileName);
+                // LiteDB 5 keeps its write-ahead log beside each database as <name>-log.db.
+                if (!fileName.EndsWith("-log"))
+                {
+                    retVal.Add(fileName);
+                }
             }
 
             return retVal;
@@ -733,8 +737,8 @@ namespace YADDStats
         /// </summary>
         public CoastalStation CheckForExistingStationRecord(string MMSI, string tableName)
         {
-            LiteDatabase db = new LiteDatabase(curDBPath);
-            LiteCollection<CoastalStation> coll = db.GetCollection<CoastalStation>(tableName);
+            using LiteDatabase db = new LiteDatabase(curDBPath);
+            ILiteCollection<CoastalStation> coll = db.GetCollection<CoastalStation>(tableName);
             coll.EnsureIndex(x => x.MMSI);
             var foundStations = coll.Find(x => x.MMSI.Equals(MMSI));
             if (foundStations == null)
@@ -752,13 +756,13 @@ namespace YADDStats
         }
         public void UpdateCoastalStation(CoastalStation thisStation, string tableName)
         {
-            LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
+            using LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
             var collection = db.GetCollection<CoastalStation>(tableName);
             collection.Update(thisStation);
         }
         public void SaveNewStation(CoastalStation stn, string tableName)
         {
-            LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
+            using LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
             var collection = db.GetCollection<CoastalStation>(tableName);
             collection.Insert(stn);
         }
@@ -767,8 +771,8 @@ namespace YADDStats
         /// </summary>
         public Ship CheckForExistingShipRecord(string MMSI)
         {
-            LiteDatabase db = new LiteDatabase(curDBPath);
-            LiteCollection<Ship> coll = db.GetCollection<Ship>("Ships");
+            using LiteDatabase db = new LiteDatabase(curDBPath);
+            ILiteCollection<Ship> coll = db.GetCollection<Ship>("Ships");
             coll.EnsureIndex(x => x.MMSI);
             var foundShips = coll.Find(x => x.MMSI.Equals(MMSI));
             if (foundShips == null)
@@ -785,7 +789,7 @@ namespace YADDStats
         }
         public void UpdateShip(Ship thisShip)
         {
-            LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
+            using LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
             var collection = db.GetCollection<Ship>("Ships");
             collection.Update(thisShip);
         }
@@ -920,7 +924,7 @@ namespace YADDStats
         }
         public void SaveNewShip(Ship ship)
         {
-            LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
+            using LiteDatabase db = new LiteDatabase(GetCurrentDBPath());
             var collection = db.GetCollection<Ship>("Ships");
             collection.Insert(ship);
         }
@@ -931,7 +935,7 @@ namespace YADDStats
         /// </summary>
         public int[] getPositionStats()
         {
-            LiteDatabase db = new LiteDatabase(curDBPath);
+            using LiteDatabase db = new LiteDatabase(curDBPath);
             var collection = db.GetCollection<Ship>("Ships");
             var foundStations = collection.Find(Query.GTE("_id", 0));
 
@@ -997,7 +1001,7 @@ namespace YADDStats
         /// </summary>
         public void ExportToJSON()
         {
-            LiteDatabase db = new LiteDatabase(curDBPath);
+            using LiteDatabase db = new LiteDatabase(curDBPath);
 
             //get all collection names
             var collections = db.GetCollectionNames();
@@ -1005,8 +1009,7 @@ namespace YADDStats
             {
                 try
                 {
-                    LiteDatabase dbDrat = new LiteDatabase(curDBPath);
-                    string json = JsonSerializer.Serialize(new BsonArray(db.Engine.FindAll(collName)));
+                    string json = JsonSerializer.Serialize(new BsonArray(db.GetCollection(collName).FindAll()));
 
                     string outFilePath = Directory.GetCurrentDirectory() + @"\UserData\Backups";
                     ConfirmFolderExists(outFilePath);
@@ -1182,7 +1185,7 @@ namespace YADDStats
         public DataTable getPositionsReportsTable()
         {
             DataTable retTable = createPositionsReportDataTable();
-            LiteDatabase db = new LiteDatabase(curDBPath);
+            using LiteDatabase db = new LiteDatabase(curDBPath);
             var collection = db.GetCollection<Ship>("Ships");
             var foundStations = collection.Find(Query.GTE("_id", 0));
 
@@ -1220,7 +1223,7 @@ namespace YADDStats
         /// </summary>
         public DataTable GetAndFillShipTable()
         {
-            LiteDatabase db = new LiteDatabase(curDBPath);
+            using LiteDatabase db = new LiteDatabase(curDBPath);
             var collection = db.GetCollection<Ship>("Ships");
             DataTable retTable = CreateShipTable();
 
@@ -1258,7 +1261,7 @@ namespace YADDStats
         {
             try
             {
-                LiteDatabase db = new LiteDatabase(curDBPath);
+                using LiteDatabase db = new LiteDatabase(curDBPath);
                 var collection = db.GetCollection<CoastalStation>(tableName);
                 var foundStations = collection.Find(Query.GTE("_id", 0));
                 DataTable retTable = CreateStationTable();
@@ -1486,6 +1489,7 @@ namespace YADDStats
                 // when the MMSI changes from the previous row.
                 if (oldMMSI.Length < 1)
                 {
+                    sw.Close();
                     sw = new StreamWriter(inputPath + "MMSI_" + curMMSI + ".csv", true);
                     oldMMSI = curMMSI;
                 }
@@ -1527,6 +1531,9 @@ namespace YADDStats
         }
         public void WriteAppLog(string LineToWrite)
         {
+            StreamWriter sw = new StreamWriter(Directory.GetCurrentDirectory() + @"\App_Log.txt", true);
+            sw.WriteLine(LineToWrite);
+            sw.Close();
         }
         public void WriteToSpecificFile(string LineToWrite, string FilePath)
         {
