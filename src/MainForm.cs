@@ -405,6 +405,7 @@ namespace YADDStats
                     break;
             }
             dgvMain.DataSource = table;
+            dgvMain.AutoResizeColumns();
         }
 
         /// <summary>
