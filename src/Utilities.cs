@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -452,7 +453,7 @@ namespace YADDStats
                 // Minutes/60 is rounded to 6 places, and Substring(1) strips the leading "0" so
                 // only the fraction is appended (30 gives ".5"). Zero minutes formats as "0", so
                 // nothing is appended and the degree stays whole.
-                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString();
+                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString(CultureInfo.InvariantCulture);
                 retVal = retVal + latDegrees + decimalMinutes.Substring(1) + ",";
             }
             else
@@ -471,12 +472,12 @@ namespace YADDStats
             lat = ConfirmDouble(inPosition.Substring(12, 2));
             if (lat > -1)
             {
-                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString();
+                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString(CultureInfo.InvariantCulture);
                 retVal = retVal + lonDegrees + decimalMinutes.Substring(1);
             }
             else
             {
-                retVal = retVal + lonDegrees + ".30,";
+                retVal = retVal + lonDegrees + ".30";
             }
 
             return retVal;
@@ -543,7 +544,7 @@ namespace YADDStats
         {
             double retVal = 0;
 
-            if(!Double.TryParse(inValue, out retVal))
+            if(!Double.TryParse(inValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out retVal))
             {
                 return -1;
             }
@@ -637,7 +638,7 @@ namespace YADDStats
         public string TrimRawData(string FileToLoad)
         {
             string NewFileName = Path.GetDirectoryName(FileToLoad) + @"\" + Path.GetFileNameWithoutExtension(FileToLoad) + "_Trimmed" + Path.GetExtension(FileToLoad);
-            StreamReader sr = new StreamReader(FileToLoad);
+            using StreamReader sr = new StreamReader(FileToLoad);
             string line = "";
             while((line = sr.ReadLine()) != null)
             {
@@ -674,7 +675,7 @@ namespace YADDStats
         public string AdjustTimeForSDRFile(string fileToAdjust, double numSecondsTimeOffset)
         {
             string NewFileName = Path.GetDirectoryName(fileToAdjust) + @"\" + Path.GetFileNameWithoutExtension(fileToAdjust) + "_TimeShifted" + Path.GetExtension(fileToAdjust);
-            StreamReader sr = new StreamReader(fileToAdjust);
+            using StreamReader sr = new StreamReader(fileToAdjust);
             string line = "";
             while ((line = sr.ReadLine()) != null)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using LiteDB;
@@ -95,6 +96,19 @@ namespace YADDStats.Tests
             Assert.True(utils.ConfirmValidPositionRecord("51 30 N 001 15 W"));
             Assert.False(utils.ConfirmValidPositionRecord("--"));
             Assert.False(utils.ConfirmValidPositionRecord("5x 30 N 001 15 W"));
+
+            // A culture with a decimal comma reads and writes the same numbers.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("51.5,-1.25", utils.getDecimalCoordinates("51 30 N 001 15 W"));
+                Assert.Equal(2187.5, utils.ConfirmDouble("2187.5"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
