@@ -714,9 +714,7 @@ namespace YADDStats
                     adjustedDate = dtDate.AddSeconds(numSecondsTimeOffset);
 
                     //convert log back to original format
-                    string dsdfsd = getDateTimeString(adjustedDate);
-
-                    string adjustedDateOnlyLogDate = dsdfsd.Replace("/", "-");
+                    string adjustedDateOnlyLogDate = getDateTimeString(adjustedDate).Replace("/", "-");
 
                     finalAdjustedDate = adjustedDateOnlyLogDate + extraData;
 
