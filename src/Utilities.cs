@@ -447,13 +447,13 @@ namespace YADDStats
                 retVal = "-";
             }
 
-            double lat = ConfirmDouble(inPosition.Substring(3, 2));
-            if (lat > -1)
+            double minutes = ConfirmDouble(inPosition.Substring(3, 2));
+            if (minutes > -1)
             {
                 // Minutes/60 is rounded to 6 places, and Substring(1) strips the leading "0" so
                 // only the fraction is appended (30 gives ".5"). Zero minutes formats as "0", so
                 // nothing is appended and the degree stays whole.
-                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString(CultureInfo.InvariantCulture);
+                decimalMinutes = Math.Round(minutes / 60, 6).ToString(CultureInfo.InvariantCulture);
                 retVal = retVal + latDegrees + decimalMinutes.Substring(1) + ",";
             }
             else
@@ -469,10 +469,10 @@ namespace YADDStats
                 retVal = retVal + "-";
             }
 
-            lat = ConfirmDouble(inPosition.Substring(12, 2));
-            if (lat > -1)
+            minutes = ConfirmDouble(inPosition.Substring(12, 2));
+            if (minutes > -1)
             {
-                decimalMinutes = Math.Round(((double)lat / (double)60), 6).ToString(CultureInfo.InvariantCulture);
+                decimalMinutes = Math.Round(minutes / 60, 6).ToString(CultureInfo.InvariantCulture);
                 retVal = retVal + lonDegrees + decimalMinutes.Substring(1);
             }
             else
