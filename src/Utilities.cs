@@ -576,13 +576,13 @@ namespace YADDStats
                 return false;
             }
 
-            string hour = posRec.Substring(0, 2);
-            if(!ConfirmInteger(hour))
+            string latDegrees = posRec.Substring(0, 2);
+            if(!ConfirmInteger(latDegrees))
             {
                 return false;
             }
-            string hour2 = posRec.Substring(8, 3);
-            if(!ConfirmInteger(hour2))
+            string lonDegrees = posRec.Substring(8, 3);
+            if(!ConfirmInteger(lonDegrees))
             {
                 return false;
             }
@@ -814,19 +814,19 @@ namespace YADDStats
         private PositionRecord CreatePositionRecord(double FQ, string timeLogged, string position, string ShipName, string MMSI)
         {
             string fullPostionString = position.Substring(0, 3); //additional 102
-            string latDec = position.Substring(3, 2); //additional 30
-            if (!ConfirmInteger(latDec))
+            string minutes = position.Substring(3, 2); //additional 30
+            if (!ConfirmInteger(minutes))
             {
-                latDec = "00";
+                minutes = "00";
             }
-            fullPostionString = fullPostionString + latDec + " ";
+            fullPostionString = fullPostionString + minutes + " ";
             fullPostionString = fullPostionString + position.Substring(6, 6); //additional 104.02
-            latDec = position.Substring(12, 2);
-            if (!ConfirmInteger(latDec))
+            minutes = position.Substring(12, 2);
+            if (!ConfirmInteger(minutes))
             {
-                latDec = "00";
+                minutes = "00";
             }
-            fullPostionString = fullPostionString + latDec + " " + position.Substring(15, 1);
+            fullPostionString = fullPostionString + minutes + " " + position.Substring(15, 1);
 
             // Also adds a row to dtPositionsReports. createPositionsReportDataTable must have run
             // first, because the table is otherwise null.
@@ -936,11 +936,11 @@ namespace YADDStats
         {
             using LiteDatabase db = new LiteDatabase(curDBPath);
             var collection = db.GetCollection<Ship>("Ships");
-            var foundStations = collection.Find(Query.GTE("_id", 0));
+            var foundShips = collection.Find(Query.GTE("_id", 0));
 
             int numShipsWithPositions = 0;
             int totalPositions = 0;
-            foreach(Ship ship in foundStations)
+            foreach(Ship ship in foundShips)
             {
                 if(ship.PositionRecords != null)
                 {
@@ -1116,10 +1116,10 @@ namespace YADDStats
             DataRow[] theseStations = CoastalInfoTable.Select(filter);
             if (theseStations.Count() > 0)
             {
-                DataRow thisShipRow = theseStations[0];
+                DataRow thisStationRow = theseStations[0];
                 string[] reconstructed = new string[4] { thisStation[0], thisStation[1],
-                                                         thisShipRow["Country"].ToString(),
-                                                         thisShipRow["StationName"].ToString()
+                                                         thisStationRow["Country"].ToString(),
+                                                         thisStationRow["StationName"].ToString()
                                                                                             };
 
                 return reconstructed;
@@ -1140,11 +1140,11 @@ namespace YADDStats
             DataRow[] theseStations = CoastalExceptionsTable.Select(filter);
             if (theseStations.Count() > 0)
             {
-                DataRow thisShipRow = theseStations[0];
+                DataRow thisStationRow = theseStations[0];
 
-                stn.StationName = thisShipRow["StationName"].ToString();
-                stn.Country = thisShipRow["Country"].ToString();
-                stn.Continent = thisShipRow["Continent"].ToString();
+                stn.StationName = thisStationRow["StationName"].ToString();
+                stn.Country = thisStationRow["Country"].ToString();
+                stn.Continent = thisStationRow["Continent"].ToString();
 
                 return stn;
             }
@@ -1186,9 +1186,9 @@ namespace YADDStats
             DataTable retTable = createPositionsReportDataTable();
             using LiteDatabase db = new LiteDatabase(curDBPath);
             var collection = db.GetCollection<Ship>("Ships");
-            var foundStations = collection.Find(Query.GTE("_id", 0));
+            var foundShips = collection.Find(Query.GTE("_id", 0));
 
-            foreach (Ship ship in foundStations)
+            foreach (Ship ship in foundShips)
             {
                 if(ship.PositionRecords == null)
                 {
@@ -1461,24 +1461,24 @@ namespace YADDStats
         public void WriteIndividualMMSIFiles(string type)
         {
             DataView thisView = null;
-            string inputPath = "";
+            string outputPath = "";
             if(type.Equals("coastal"))
             {
                 thisView = MMSICoastalTable.DefaultView;
-                inputPath = Directory.GetCurrentDirectory() + @"\UserData\MMSI\" + curBaseDBName + @"_MMSICoastal\";
+                outputPath = Directory.GetCurrentDirectory() + @"\UserData\MMSI\" + curBaseDBName + @"_MMSICoastal\";
             }
             else
             {
                 thisView = MMSIShipTable.DefaultView;
-                inputPath = Directory.GetCurrentDirectory() + @"\UserData\MMSI\" + curBaseDBName + @"_MMSIShips\";
+                outputPath = Directory.GetCurrentDirectory() + @"\UserData\MMSI\" + curBaseDBName + @"_MMSIShips\";
             }
 
-            ConfirmFolderExists(inputPath);
+            ConfirmFolderExists(outputPath);
             thisView.Sort = "MMSI ASC";
             string curMMSI = "";
             string logStatement = "";
             string oldMMSI = "";
-            StreamWriter sw = new StreamWriter(inputPath + "tmp.txt", true);
+            StreamWriter sw = new StreamWriter(outputPath + "tmp.txt", true);
             foreach(DataRowView row in thisView)
             {
                 curMMSI = row["MMSI"].ToString();
@@ -1489,14 +1489,14 @@ namespace YADDStats
                 if (oldMMSI.Length < 1)
                 {
                     sw.Close();
-                    sw = new StreamWriter(inputPath + "MMSI_" + curMMSI + ".csv", true);
+                    sw = new StreamWriter(outputPath + "MMSI_" + curMMSI + ".csv", true);
                     oldMMSI = curMMSI;
                 }
 
                 if(!curMMSI.Equals(oldMMSI))
                 {
                     sw.Close();
-                    sw = new StreamWriter(inputPath + "MMSI_" + curMMSI + ".csv", true);
+                    sw = new StreamWriter(outputPath + "MMSI_" + curMMSI + ".csv", true);
                 }
 
                 sw.WriteLine(logStatement);
